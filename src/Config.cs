@@ -30,6 +30,17 @@ namespace FileClient
         public static string response = string.Empty;
         public static float totalBytesReceived = NetworkInterface.GetAllNetworkInterfaces()[0].GetIPv4Statistics().BytesReceived;
 
+        // [Server] Host and API_URL in Config.ini, when set, replace the addresses above.
+        static Config()
+        {
+            IniFile ini = new IniFile(Directory.GetCurrentDirectory() + "/Config.ini");
+            string host = ini.IniReadValue("Server", "Host");
+            if (!String.IsNullOrEmpty(host))
+                ipaddress[0] = host;
+            string api = ini.IniReadValue("Server", "API_URL");
+            if (!String.IsNullOrEmpty(api))
+                API_URL = api;
+        }
         
         public static string  RunningDirectory()
         {
@@ -76,6 +87,7 @@ namespace FileClient
                 WebRequest w = WebRequest.Create(url);
                 WebResponse responce = w.GetResponse();
                 doc.Load(responce.GetResponseStream());
+                responce.Close();
                 buff = doc.GetElementsByTagName("synopsis")[0].InnerText.Replace("<br />", Environment.NewLine);
                 // The file opened above may be empty but still exists, so this checks its length
                 // and only writes a synopsis over an empty file. ASCII encoding turns non-ASCII
@@ -104,6 +116,7 @@ namespace FileClient
                 WebRequest w = WebRequest.Create(url);
                 WebResponse responce = w.GetResponse();
                 doc.Load(responce.GetResponseStream());
+                responce.Close();
                 buffer = doc.GetElementsByTagName("image")[0].InnerText;
                 // Keeps only the last path segment of the image address and puts it on API_URL, so
                 // the stored address always points at the cache server.

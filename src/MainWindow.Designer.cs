@@ -129,6 +129,7 @@ namespace FileClient
             this.Searchbtn.ForeColor = System.Drawing.SystemColors.ControlText;
             this.Searchbtn.Name = "Searchbtn";
             this.Searchbtn.UseVisualStyleBackColor = false;
+            this.Searchbtn.Click += new System.EventHandler(this.Searchbtn_Click);
             // 
             // MainWindow
             // 

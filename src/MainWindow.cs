@@ -28,10 +28,8 @@ namespace FileClient
 
         public MainWindow()
         {
-            // Connection, PingServer and Receive_File run on worker threads and set control
-            // properties directly. With this check on, debug builds would throw
-            // InvalidOperationException on those calls.
-            CheckForIllegalCrossThreadCalls = false;
+            // Connection and Receive_File run on worker threads and reach the controls only
+            // through Invoke, on the UI thread.
             InitializeComponent();
         }
        
@@ -59,6 +57,17 @@ namespace FileClient
             synopsisTextbox.Text = Config.Synopsis((string)RemoteList.SelectedItem);
             RemoteList.Enabled = true;
             Download.Enabled = true;
+        }
+
+        /// <summary>
+        /// Selects the first title that starts with the typed text. A text that matches no title
+        /// leaves the selection as it is.
+        /// </summary>
+        public void Searchbtn_Click(object sender, EventArgs e)
+        {
+            int found = RemoteList.FindString(textBox1.Text);
+            if (found != ListBox.NoMatches)
+                RemoteList.SelectedIndex = found;
         }
 
         public void Download_Click(object sender, EventArgs e)
@@ -216,8 +225,11 @@ namespace FileClient
                 }
                 // This is reached only when Good2Go is false. A caught failure continues straight
                 // to the next attempt without changing the marquee.
-                Marqee.ForeColor = Color.Red;
-                Marqee.Text = "Connection Error: Retry " + i;
+                Invoke((MethodInvoker)delegate
+                {
+                    Marqee.ForeColor = Color.Red;
+                    Marqee.Text = "Connection Error: Retry " + i;
+                });
             }
         }
 
@@ -259,15 +271,18 @@ namespace FileClient
                     long FileSize = long.Parse(Config.Info[t].ToString().Split('|')[2]);
                     string Seperator = Config.Info[t].ToString().Split('|')[3];
 
-                    RemoteList.Items.Add(Config.Info[t].ToString().Split('|')[1]);
+                    Invoke((MethodInvoker)delegate { RemoteList.Items.Add(Config.Info[t].ToString().Split('|')[1]); });
                 }
             }
             // The segment after the last '=' must contain a '|'. Its second field becomes the
             // marquee text.
-            Marqee.Text = filenames[(filenames.Length) - 1].Split('|')[1];
-            // This raises SelectedIndexChanged, which loads the first poster and enables Download.
-            // It throws ArgumentOutOfRangeException when the list is empty.
-            RemoteList.SelectedIndex = 0;
+            Invoke((MethodInvoker)delegate
+            {
+                Marqee.Text = filenames[(filenames.Length) - 1].Split('|')[1];
+                // This raises SelectedIndexChanged, which loads the first poster and enables Download.
+                // It throws ArgumentOutOfRangeException when the list is empty.
+                RemoteList.SelectedIndex = 0;
+            });
         }
 
         /// <summary>
@@ -281,24 +296,30 @@ namespace FileClient
                 Socket ClientHandle = (Socket)ClientSocket;
                 
                 //Get filename from selected item in the listbox
-                string FileCopied = RemoteList.SelectedItem.ToString();
+                string FileCopied = null;
+                int Selected = 0;
+                Invoke((MethodInvoker)delegate
+                {
+                    FileCopied = RemoteList.SelectedItem.ToString();
+                    Selected = RemoteList.SelectedIndex;
+                });
                 BinaryWriter Writer = null;
                 int BufferSize = 1024 * 9000;
 
                 //Send the selected item from the listbox back to the server
-                byte[] outsideSelectedItem = Encoding.ASCII.GetBytes(Config.Info[RemoteList.SelectedIndex].ToString());
+                byte[] outsideSelectedItem = Encoding.ASCII.GetBytes(Config.Info[Selected].ToString());
                 ClientHandle.Send(outsideSelectedItem);
 
                 try
                 {
                     Config.status = "";
                     string Directory = Config.RunningDirectory();
-                    string SingleFileCheck = Config.Info[RemoteList.SelectedIndex].ToString();
+                    string SingleFileCheck = Config.Info[Selected].ToString();
                     string check = SingleFileCheck.Split('|')[1];
 
                     //Reset the client progress bar to 0
                     Config.progress = 0;
-                    progressBar1.Value = Config.progress;
+                    ShowProgress();
 
                     byte[] clientData = new byte[BufferSize];
                     int receivedBytesLen = ReadData(clientData, ClientHandle);
@@ -312,7 +333,8 @@ namespace FileClient
                         {
                             Config.status = "File yet not sent by Sender";
                             Config.progress = 0;
-                            progressBar1.Value = Config.progress;
+                            ShowProgress();
+                            Invoke((MethodInvoker)delegate { RemoteList.Enabled = true; });
                             return;
                         }
                     }
@@ -337,7 +359,7 @@ namespace FileClient
                     Writer.Write(clientData, ReceiveDataLen, currentTotalBytes - ReceiveDataLen);
 
                     Config.progress = (int)(((float)currentTotalBytes / (float)fileSize * 100.00f));
-                    progressBar1.Value = Config.progress;
+                    ShowProgress();
 
                     //While not finished downloading
                     while (currentTotalBytes < fileSize)
@@ -351,7 +373,7 @@ namespace FileClient
                         Config.progress = (int)(((float)currentTotalBytes / (float)fileSize * 100.00f));
 
                         //How much progress the client has downloaded from server
-                        progressBar1.Value = Config.progress;
+                        ShowProgress();
                     }
                     //End While
 
@@ -368,19 +390,21 @@ namespace FileClient
                     if (response2 == "SUCCESS")
                     {
                         Config.progress = 100;
-                        progressBar1.Value = Config.progress;
+                        ShowProgress();
                         // ReadData always writes "N%     | ...", so splitting on '%' keeps the
                         // speed and size part.
-                        ProgressLabel.Text = "100%" + ProgressLabel.Text.Split('%')[1];
+                        Invoke((MethodInvoker)delegate { ProgressLabel.Text = "100%" + ProgressLabel.Text.Split('%')[1]; });
 
                         // The socket is shut down before it is closed. Closing the writer flushes
                         // the file.
                         ClientHandle.Shutdown(SocketShutdown.Both);
                         Writer.Close();
                         ClientHandle.Close();
-                        RemoteList.Enabled = true;
-                        
-                        progressBar1.Value = 0;
+                        Invoke((MethodInvoker)delegate
+                        {
+                            RemoteList.Enabled = true;
+                            progressBar1.Value = 0;
+                        });
                     }
 
                 }
@@ -481,7 +505,7 @@ namespace FileClient
                             break;
                     }
 
-                    RemoteList.Enabled = true;
+                    Invoke((MethodInvoker)delegate { RemoteList.Enabled = true; });
                 }
                 catch (IOException ioe)
                 {
@@ -492,7 +516,7 @@ namespace FileClient
 
                     if (Writer != null)
                         Writer.Close();
-                    RemoteList.Enabled = true;               
+                    Invoke((MethodInvoker)delegate { RemoteList.Enabled = true; });
                 }
         }
 
@@ -508,18 +532,27 @@ namespace FileClient
             // This is the number of bytes received on the first network interface since
             // Config.totalBytesReceived, shown in MiB. Example: 5,242,880 bytes shows 5.
             float DownloadSpeed = ((NetworkInterface.GetAllNetworkInterfaces()[0].GetIPv4Statistics().BytesReceived  - Config.totalBytesReceived ) / (1024.0f * 1024.0f));
-            float TotalFileSize = float.Parse(Config.Info[RemoteList.SelectedIndex].ToString().Split('|')[2]);
-
-            float MbFileSize = 0;
-
-            MbFileSize = (TotalFileSize / (1024.0f * 1024.0f));
 
             int DataReceived = handler.Receive(data);
 
-            // The percentage shown is the one from before this read, because Config.progress is
-            // updated only after ReadData returns.
-            ProgressLabel.Text = Config.progress + "%     | " + DownloadSpeed.ToString("###.##") + " MBs / " + MbFileSize.ToString("###.##") + " MBs";
+            Invoke((MethodInvoker)delegate
+            {
+                float TotalFileSize = float.Parse(Config.Info[RemoteList.SelectedIndex].ToString().Split('|')[2]);
+
+                float MbFileSize = 0;
+
+                MbFileSize = (TotalFileSize / (1024.0f * 1024.0f));
+
+                // The percentage shown is the one from before this read, because Config.progress is
+                // updated only after ReadData returns.
+                ProgressLabel.Text = Config.progress + "%     | " + DownloadSpeed.ToString("###.##") + " MBs / " + MbFileSize.ToString("###.##") + " MBs";
+            });
             return DataReceived;
+        }
+
+        private void ShowProgress()
+        {
+            Invoke((MethodInvoker)delegate { progressBar1.Value = Config.progress; });
         }
     }
 }

@@ -15,7 +15,8 @@ namespace FileClient
         {
             InitializeComponent();
             // The check runs on its own thread so the splash keeps painting during the 5 s connect
-            // waits.
+            // waits. It reaches the window through Invoke, which needs the handle.
+            CreateHandle();
             Thread Up = new Thread(ServerUp);
             Up.Start();
         }
@@ -27,7 +28,7 @@ namespace FileClient
         private void ServerUp()
         {
             if (ItsUp())
-                this.Hide();
+                Invoke((MethodInvoker)Hide);
             else
                 ServerUp();
         }
@@ -44,7 +45,7 @@ namespace FileClient
                     // Only a TCP connect to 5331 is tested here, with no PING/PONG exchange.
                     if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(5), false))
                     {
-                        Loading.Text = "Unable To Connect Retry " + NumberOfTrys++;
+                        ShowStatus("Unable To Connect Retry " + NumberOfTrys++);
                         return false;
                     }
 
@@ -52,12 +53,12 @@ namespace FileClient
                 }
                 catch
                 {
-                    Loading.Text = "Unable To Connect Retry " + NumberOfTrys++;
-                    ServerUp();
+                    ShowStatus("Unable To Connect Retry " + NumberOfTrys++);
+                    return false;
                 }
 
                 waitHandle.Close();
-                Loading.Text = "Connected To: " + tcpClient.Client.RemoteEndPoint;
+                ShowStatus("Connected To: " + tcpClient.Client.RemoteEndPoint);
                 tcpClient.Close();
 
                 // The pause keeps the "Connected To" text visible before the splash hides.
@@ -65,6 +66,11 @@ namespace FileClient
 
                 return true;
             }
+        }
+
+        private void ShowStatus(string text)
+        {
+            Invoke((MethodInvoker)delegate { Loading.Text = text; });
         }
 
         /// <summary>
