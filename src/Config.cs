@@ -64,9 +64,9 @@ namespace FileClient
             string regex = "\\s*?(?:\\(.*?\\)|\\[.*?\\]|\\{.*?\\})";
             string Result = Regex.Replace(FileName, regex, "").Replace("_"," ");
             // Needs at least one '-' in the cleaned name, or the index is -1 and this throws.
-            // Takes the second-to-last dash segment of the part before the first dot: "Show -
-            // Title - 01.mkv" gives " Title ".
-            Result = Result.Split('.')[0].Split('-')[Result.Split('-').Length-2];
+            // Takes the second-to-last dash segment, so the extension in the last one is left out
+            // and a dot elsewhere is kept: "Mr. Show - Title - 01.mkv" gives " Title ".
+            Result = Result.Split('-')[Result.Split('-').Length-2];
             return Result.Trim();
         }
         public static string Synopsis(string FileName)
@@ -90,11 +90,11 @@ namespace FileClient
                 responce.Close();
                 buff = doc.GetElementsByTagName("synopsis")[0].InnerText.Replace("<br />", Environment.NewLine);
                 // The file opened above may be empty but still exists, so this checks its length
-                // and only writes a synopsis over an empty file. ASCII encoding turns non-ASCII
-                // characters into '?'.
+                // and only writes a synopsis over an empty file, in UTF-8 as the reader above
+                // expects.
                 if (new FileInfo(cachePath).Length <= 0L)
                 {
-                    File.WriteAllBytes(cachePath, Encoding.ASCII.GetBytes(buff));
+                    File.WriteAllBytes(cachePath, Encoding.UTF8.GetBytes(buff));
                 }
             }
             return buff;

@@ -53,8 +53,17 @@ namespace FileClient
         public void listBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
             RemoteList.Enabled = false;
-            pictureBox1.ImageLocation = Config.PosterImage((string)RemoteList.SelectedItem);
-            synopsisTextbox.Text = Config.Synopsis((string)RemoteList.SelectedItem);
+            try
+            {
+                pictureBox1.ImageLocation = Config.PosterImage((string)RemoteList.SelectedItem);
+                synopsisTextbox.Text = Config.Synopsis((string)RemoteList.SelectedItem);
+            }
+            catch (System.Net.WebException)
+            {
+                // A title the metadata server has no answer for shows no poster or synopsis.
+                pictureBox1.Image = null;
+                synopsisTextbox.Text = string.Empty;
+            }
             RemoteList.Enabled = true;
             Download.Enabled = true;
         }
@@ -97,9 +106,10 @@ namespace FileClient
             catch
             {
                 MessageBox.Show("Server is currently down.\nUnable to download file");
-                // After the message the exception is rethrown, so it still leaves this click
-                // handler.
-                throw;
+                // After the message the socket is released and the list can be used again.
+                receivingtcp.Close();
+                RemoteList.Enabled = true;
+                return;
             }
 
           
@@ -170,7 +180,8 @@ namespace FileClient
 
         /// <summary>
         /// The reply must be exactly "PONG" within one Receive of at most 10 bytes. Any other reply
-        /// leaves Good2Go as it was, and any exception sets it to false.
+        /// leaves Good2Go as it was, and any exception sets it to false while timer1 still pings;
+        /// once it has stopped, a newer ping has answered and an older failure must not undo that.
         /// </summary>
         public void PingServer()
         {
@@ -192,7 +203,8 @@ namespace FileClient
                 }
                  catch (Exception)
                  {
-                     Config.Good2Go = false;
+                     if (timer1.Enabled)
+                         Config.Good2Go = false;
                      PingServer.Close();
                     
                  }
@@ -219,6 +231,13 @@ namespace FileClient
                     catch (Exception e)
                     {
                         Debug.Write(e.Message);
+                        // A socket connects only once, so a retry takes a new one; once titles are
+                        // listed the socket is kept, so that no retry lists them twice.
+                        if (Config.Info.Count == 0)
+                        {
+                            client.Close();
+                            client = new TcpClient();
+                        }
                         continue;
                     }
                     break;
@@ -334,9 +353,18 @@ namespace FileClient
                             Config.status = "File yet not sent by Sender";
                             Config.progress = 0;
                             ShowProgress();
+                            ClientHandle.Close();
                             Invoke((MethodInvoker)delegate { RemoteList.Enabled = true; });
                             return;
                         }
+                    }
+                    // The 8-byte header may come in more than one read.
+                    while (receivedBytesLen < 8)
+                    {
+                        int more = ClientHandle.Receive(clientData, receivedBytesLen, 8 - receivedBytesLen, SocketFlags.None);
+                        if (more == 0)
+                            throw new SocketException((int)SocketError.ConnectionAborted);
+                        receivedBytesLen += more;
                     }
                     int fileSize = BitConverter.ToInt32(clientData, 0);
                     int ReceiveDataLen = 8;
@@ -353,9 +381,8 @@ namespace FileClient
                     }
 
 
-                    // Append mode extends an existing file of the same name instead of replacing
-                    // it.
-                    Writer = new BinaryWriter(File.Open(Directory + "/" + FileCopied, FileMode.Append));
+                    // An existing file of the same name is replaced, as the whole title is sent again.
+                    Writer = new BinaryWriter(File.Open(Directory + "/" + FileCopied, FileMode.Create));
                     Writer.Write(clientData, ReceiveDataLen, currentTotalBytes - ReceiveDataLen);
 
                     Config.progress = (int)(((float)currentTotalBytes / (float)fileSize * 100.00f));
@@ -380,7 +407,7 @@ namespace FileClient
                     //Get transfer complete from server
                     byte[] response = new byte[256];
                     // The client sends "SUCCESS" first, then waits for the server's reply. Only an
-                    // exact "SUCCESS" finishes here.
+                    // exact "SUCCESS" shows 100%; any other reply still ends the transfer.
                     ClientHandle.Send(Encoding.ASCII.GetBytes("SUCCESS"));
 
                     int datalen = ClientHandle.Receive(response);
@@ -405,6 +432,12 @@ namespace FileClient
                             RemoteList.Enabled = true;
                             progressBar1.Value = 0;
                         });
+                    }
+                    else
+                    {
+                        Writer.Close();
+                        ClientHandle.Close();
+                        Invoke((MethodInvoker)delegate { RemoteList.Enabled = true; });
                     }
 
                 }
@@ -534,6 +567,9 @@ namespace FileClient
             float DownloadSpeed = ((NetworkInterface.GetAllNetworkInterfaces()[0].GetIPv4Statistics().BytesReceived  - Config.totalBytesReceived ) / (1024.0f * 1024.0f));
 
             int DataReceived = handler.Receive(data);
+            // No data means the server closed the connection before the whole title arrived.
+            if (DataReceived == 0)
+                throw new SocketException((int)SocketError.ConnectionAborted);
 
             Invoke((MethodInvoker)delegate
             {

@@ -22,15 +22,14 @@ namespace FileClient
         }
 
         /// <summary>
-        /// Each failed attempt retries by calling itself, so the stack grows by one frame per
-        /// failure.
+        /// Each failed attempt is retried in a loop until the server answers.
         /// </summary>
         private void ServerUp()
         {
-            if (ItsUp())
-                Invoke((MethodInvoker)Hide);
-            else
-                ServerUp();
+            while (!ItsUp())
+            {
+            }
+            Invoke((MethodInvoker)Hide);
         }
 
         private bool ItsUp()
