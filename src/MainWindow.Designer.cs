@@ -31,7 +31,7 @@ namespace FileClient
             this.synopsisTextbox = new System.Windows.Forms.RichTextBox();
             this.MarqeeTimer = new System.Windows.Forms.Timer(this.components);
             this.Marqee = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.PingTimer = new System.Windows.Forms.Timer(this.components);
             this.latency = new System.Windows.Forms.Label();
             this.textBox1 = new System.Windows.Forms.TextBox();
             this.Searchbtn = new System.Windows.Forms.Button();
@@ -46,7 +46,7 @@ namespace FileClient
             this.RemoteList.ForeColor = System.Drawing.SystemColors.WindowFrame;
             this.RemoteList.FormattingEnabled = true;
             this.RemoteList.Name = "RemoteList";
-            this.RemoteList.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.RemoteList.SelectedIndexChanged += new System.EventHandler(this.RemoteList_SelectedIndexChanged);
             // 
             // progressBar1
             // 
@@ -96,7 +96,7 @@ namespace FileClient
             // 
             this.MarqeeTimer.Enabled = true;
             this.MarqeeTimer.Interval = 1;
-            this.MarqeeTimer.Tick += new System.EventHandler(this.timer2_Tick);
+            this.MarqeeTimer.Tick += new System.EventHandler(this.MarqeeTimer_Tick);
             // 
             // Marqee
             // 
@@ -105,11 +105,11 @@ namespace FileClient
             this.Marqee.ForeColor = System.Drawing.SystemColors.Desktop;
             this.Marqee.Name = "Marqee";
             // 
-            // timer1
+            // PingTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Interval = 1000;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.PingTimer.Enabled = true;
+            this.PingTimer.Interval = 1000;
+            this.PingTimer.Tick += new System.EventHandler(this.PingTimer_Tick);
             // 
             // latency
             // 
@@ -151,7 +151,7 @@ namespace FileClient
             this.MaximizeBox = false;
             this.Name = "MainWindow";
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainWindow_FormClosing);
             this.Load += new System.EventHandler(this.MainWindow_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);
@@ -169,7 +169,7 @@ namespace FileClient
         private RichTextBox synopsisTextbox;
         private Timer MarqeeTimer;
         private Label Marqee;
-        private Timer timer1;
+        private Timer PingTimer;
         private Label latency;
         private TextBox textBox1;
         private Button Searchbtn;

@@ -37,7 +37,7 @@ namespace FileClient
         {
             ProgressLabel.Text = string.Empty;
             // The form still loads so its timers run. It stays invisible and out of the taskbar
-            // until timer1_Tick sees Config.Good2Go.
+            // until PingTimer_Tick sees Config.Good2Go.
             Config.splash = new Splash(this);
             Config.splash.Show();
             this.Opacity = 0;
@@ -50,7 +50,7 @@ namespace FileClient
         /// Poster and synopsis are looked up by the title text. Download is enabled only after a
         /// title has been selected here.
         /// </summary>
-        public void listBox1_SelectedIndexChanged(object sender, EventArgs e)
+        public void RemoteList_SelectedIndexChanged(object sender, EventArgs e)
         {
             RemoteList.Enabled = false;
             try
@@ -123,7 +123,7 @@ namespace FileClient
         /// This runs on every MarqeeTimer tick (1 ms interval). At each turning point the label
         /// sits at x 0 for that tick, Switch changes direction, and num moves to the opposite end.
         /// </summary>
-        public void timer2_Tick(object sender, EventArgs e)
+        public void MarqeeTimer_Tick(object sender, EventArgs e)
         {
             if (num == XPos)
             {
@@ -148,9 +148,9 @@ namespace FileClient
             }
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void PingTimer_Tick(object sender, EventArgs e)
         {
-            // While the server is unconfirmed, a new ping thread starts every second (timer1
+            // While the server is unconfirmed, a new ping thread starts every second (PingTimer
             // Interval 1000).
             if (Config.Good2Go == false)
             {
@@ -166,12 +166,12 @@ namespace FileClient
                 Thread Connect = new Thread(Connection);
                 Connect.Start();
                 // Turning the timer off ensures Connection is started only once.
-                timer1.Enabled = false;
+                PingTimer.Enabled = false;
             }
         }
 
 
-        public void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        public void MainWindow_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Worker threads are foreground threads and the splash is a separate form. Exiting the
             // process ends all of them.
@@ -180,7 +180,7 @@ namespace FileClient
 
         /// <summary>
         /// The reply must be exactly "PONG" within one Receive of at most 10 bytes. Any other reply
-        /// leaves Good2Go as it was, and any exception sets it to false while timer1 still pings;
+        /// leaves Good2Go as it was, and any exception sets it to false while PingTimer still pings;
         /// once it has stopped, a newer ping has answered and an older failure must not undo that.
         /// </summary>
         public void PingServer()
@@ -203,7 +203,7 @@ namespace FileClient
                 }
                  catch (Exception)
                  {
-                     if (timer1.Enabled)
+                     if (PingTimer.Enabled)
                          Config.Good2Go = false;
                      PingServer.Close();
                     
