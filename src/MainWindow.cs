@@ -19,10 +19,10 @@ namespace FileClient
     public partial class MainWindow : Form
     {
         /// <summary>
-        /// num holds the next turning point of the marquee. XPos walks from 0 up to 600, then down
-        /// to -7, then back up, and num flips between those two ends.
+        /// turningPoint holds the next turning point of the marquee. XPos walks from 0 up to 600,
+        /// then down to -7, then back up, and turningPoint flips between those two ends.
         /// </summary>
-        int num = 600;
+        int turningPoint = 600;
         int XPos, YPos;
         bool Switch;
 
@@ -121,22 +121,23 @@ namespace FileClient
     
         /// <summary>
         /// This runs on every MarqeeTimer tick (1 ms interval). At each turning point the label
-        /// sits at x 0 for that tick, Switch changes direction, and num moves to the opposite end.
+        /// sits at x 0 for that tick, Switch changes direction, and turningPoint moves to the
+        /// opposite end.
         /// </summary>
         public void MarqeeTimer_Tick(object sender, EventArgs e)
         {
-            if (num == XPos)
+            if (turningPoint == XPos)
             {
-                if (num == 600)
+                if (turningPoint == 600)
                     Switch = true;
-                if (num == -7)
+                if (turningPoint == -7)
                     Switch = false;
                 Marqee.Location = new Point(0, YPos);
 
                 if (Switch)
-                    num = -7;
+                    turningPoint = -7;
                 if (!Switch)
-                    num = 600;
+                    turningPoint = 600;
             }
             else
             {
@@ -185,27 +186,27 @@ namespace FileClient
         /// </summary>
         public void PingServer()
         {
-            TcpClient PingServer = new TcpClient();
+            TcpClient pingClient = new TcpClient();
             byte[] data = new byte[10];
             string s;
                 try
                 {
-                    PingServer.Connect(Config.ipaddress[0], 5331);
-                    PingServer.Client.Send(Encoding.ASCII.GetBytes("PING"));
-                    int rec = PingServer.Client.Receive(data);
+                    pingClient.Connect(Config.ipaddress[0], 5331);
+                    pingClient.Client.Send(Encoding.ASCII.GetBytes("PING"));
+                    int rec = pingClient.Client.Receive(data);
                     s = Encoding.ASCII.GetString(data, 0, rec);
                     if (s == "PONG")
                     {
                         Config.Good2Go = true;
                     }
-                    PingServer.Close();
+                    pingClient.Close();
 
                 }
                  catch (Exception)
                  {
                      if (PingTimer.Enabled)
                          Config.Good2Go = false;
-                     PingServer.Close();
+                     pingClient.Close();
                     
                  }
         }
@@ -326,13 +327,13 @@ namespace FileClient
                 int BufferSize = 1024 * 9000;
 
                 //Send the selected item from the listbox back to the server
-                byte[] outsideSelectedItem = Encoding.ASCII.GetBytes(Config.Info[Selected].ToString());
-                ClientHandle.Send(outsideSelectedItem);
+                byte[] selectedEntry = Encoding.ASCII.GetBytes(Config.Info[Selected].ToString());
+                ClientHandle.Send(selectedEntry);
 
                 try
                 {
                     Config.status = "";
-                    string Directory = Config.RunningDirectory();
+                    string DownloadDirectory = Config.RunningDirectory();
                     string SingleFileCheck = Config.Info[Selected].ToString();
                     string check = SingleFileCheck.Split('|')[1];
 
@@ -359,15 +360,15 @@ namespace FileClient
                         }
                     }
                     // The 8-byte header may come in more than one read.
-                    while (receivedBytesLen < 8)
+                    int HeaderLength = 8;
+                    while (receivedBytesLen < HeaderLength)
                     {
-                        int more = ClientHandle.Receive(clientData, receivedBytesLen, 8 - receivedBytesLen, SocketFlags.None);
+                        int more = ClientHandle.Receive(clientData, receivedBytesLen, HeaderLength - receivedBytesLen, SocketFlags.None);
                         if (more == 0)
                             throw new SocketException((int)SocketError.ConnectionAborted);
                         receivedBytesLen += more;
                     }
                     int fileSize = BitConverter.ToInt32(clientData, 0);
-                    int ReceiveDataLen = 8;
                     // The running total includes the 8 header bytes. Example: fileSize 1000 with a
                     // first read of 508 writes 500 bytes and shows 50%.
                     int currentTotalBytes = receivedBytesLen;
@@ -382,8 +383,8 @@ namespace FileClient
 
 
                     // An existing file of the same name is replaced, as the whole title is sent again.
-                    Writer = new BinaryWriter(File.Open(Directory + "/" + FileCopied, FileMode.Create));
-                    Writer.Write(clientData, ReceiveDataLen, currentTotalBytes - ReceiveDataLen);
+                    Writer = new BinaryWriter(File.Open(DownloadDirectory + "/" + FileCopied, FileMode.Create));
+                    Writer.Write(clientData, HeaderLength, currentTotalBytes - HeaderLength);
 
                     Config.progress = (int)(((float)currentTotalBytes / (float)fileSize * 100.00f));
                     ShowProgress();
@@ -411,10 +412,10 @@ namespace FileClient
                     ClientHandle.Send(Encoding.ASCII.GetBytes("SUCCESS"));
 
                     int datalen = ClientHandle.Receive(response);
-                    string response2 = Encoding.ASCII.GetString(response, 0, datalen);
+                    string reply = Encoding.ASCII.GetString(response, 0, datalen);
                     //If the server send back transfer complete the client continues
 
-                    if (response2 == "SUCCESS")
+                    if (reply == "SUCCESS")
                     {
                         Config.progress = 100;
                         ShowProgress();
@@ -441,19 +442,19 @@ namespace FileClient
                     }
 
                 }
-                catch (SocketException selse)
+                catch (SocketException se)
                 {
                     if (Writer != null)
                         Writer.Close();
 
                     //Print error message for debugging
-                    Console.WriteLine(selse.Message);
+                    Console.WriteLine(se.Message);
 
                     if (ClientHandle != null)
                         ClientHandle.Close();
 
                     // Each SocketError code is mapped to a status message.
-                    switch (selse.SocketErrorCode)
+                    switch (se.SocketErrorCode)
                     {
                         case SocketError.AccessDenied:
                             Config.status = "Access Denied by server end.";
