@@ -85,7 +85,6 @@ namespace FileClient
             // the list stays disabled until the transfer ends. Receive_File enables it again.
             RemoteList.Enabled = false;
 
-            StateObject state = new StateObject();
             TcpClient receivingtcp = new TcpClient();
 
             try
@@ -213,7 +212,6 @@ namespace FileClient
 
         public  void Connection()
         {
-            StateObject state = new StateObject();
             TcpClient client = new TcpClient();
             Thread.Sleep(500);
 
@@ -334,8 +332,6 @@ namespace FileClient
                 {
                     Config.status = "";
                     string DownloadDirectory = Config.RunningDirectory();
-                    string SingleFileCheck = Config.Info[Selected].ToString();
-                    string check = SingleFileCheck.Split('|')[1];
 
                     //Reset the client progress bar to 0
                     Config.progress = 0;
@@ -386,7 +382,7 @@ namespace FileClient
                     Writer = new BinaryWriter(File.Open(DownloadDirectory + "/" + FileCopied, FileMode.Create));
                     Writer.Write(clientData, HeaderLength, currentTotalBytes - HeaderLength);
 
-                    Config.progress = (int)(((float)currentTotalBytes / (float)fileSize * 100.00f));
+                    Config.progress = (int)((float)currentTotalBytes / fileSize * 100.00f);
                     ShowProgress();
 
                     //While not finished downloading
@@ -396,9 +392,7 @@ namespace FileClient
                         Writer.Write(clientData, 0, receivedBytesLen);
                         currentTotalBytes = currentTotalBytes + receivedBytesLen;
 
-                        float test = ((float)currentTotalBytes / (float)fileSize);
-                                                
-                        Config.progress = (int)(((float)currentTotalBytes / (float)fileSize * 100.00f));
+                        Config.progress = (int)((float)currentTotalBytes / fileSize * 100.00f);
 
                         //How much progress the client has downloaded from server
                         ShowProgress();
@@ -576,9 +570,7 @@ namespace FileClient
             {
                 float TotalFileSize = float.Parse(Config.Info[RemoteList.SelectedIndex].ToString().Split('|')[2]);
 
-                float MbFileSize = 0;
-
-                MbFileSize = (TotalFileSize / (1024.0f * 1024.0f));
+                float MbFileSize = TotalFileSize / (1024.0f * 1024.0f);
 
                 // The percentage shown is the one from before this read, because Config.progress is
                 // updated only after ReadData returns.
